@@ -17,12 +17,9 @@ class Handler(BaseHTTPRequestHandler):
             body = [dict(r, countryName=country["name"]) for r in country["radios"]]
         else:
             return self.send_error(404)
-        data = json.dumps(body).encode()
         self.send_response(200)
-        self.send_header("Content-Type", "application/json; charset=utf-8")
-        self.send_header("Content-Length", str(len(data)))
         self.end_headers()
-        self.wfile.write(data)
+        self.wfile.write(json.dumps(body).encode())
 
 
 ThreadingHTTPServer(("127.0.0.1", int(sys.argv[1]) if len(sys.argv) > 1 else 8600), Handler).serve_forever()

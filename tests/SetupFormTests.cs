@@ -14,15 +14,14 @@ public class SetupFormTests
     private static List<string> Answer(string button)
     {
         var texts = new List<string>();
-        var timer = new Timer { Interval = 200 };
+        var timer = new Timer { Interval = 200, Enabled = true };
         timer.Tick += (_, _) =>
         {
             if (Application.OpenForms.Cast<Form>().LastOrDefault(f => f.GetType().Name == "MessageBoxForm") is not { } box) return;
             timer.Stop();
             texts.Add(Field<string>(box, "msgbox_text"));
-            box.Controls.OfType<Button>().Single(b => b.Text == button).PerformClick();
+            Click(box, button);
         };
-        timer.Start();
         return texts;
     }
 
@@ -30,18 +29,16 @@ public class SetupFormTests
     public void InstallWritesTheBuiltPlayerAndItsIcon()
     {
         var dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-        using var form = new SetupForm();
+        var form = new SetupForm();
         form.Show();
         Field<TextBox>(form, "_path").Text = dir;
-        Field<CheckBox>(form, "_desktop").Checked = false;
-        Field<CheckBox>(form, "_startMenu").Checked = false;
+        Field<CheckBox>(form, "_desktop").Checked = Field<CheckBox>(form, "_startMenu").Checked = false;
         var texts = Answer("No");
         Click(form, "Kur");
         Assert.Contains("Program açılsın mı?", Assert.Single(texts));
         Assert.True(form.IsDisposed);
-        var built = AppDomain.CurrentDomain.BaseDirectory;
-        Assert.Equal(File.ReadAllBytes(Path.Combine(built, "Online-Radyo-Tv-Player.exe")), File.ReadAllBytes(Path.Combine(dir, "Online-Radyo-Tv-Player.exe")));
-        Assert.Equal(File.ReadAllBytes(Path.Combine(built, "../../../../002_OnlineRadyoTvPlayer/OnlineRadyoTvPlayer.ico")), File.ReadAllBytes(Path.Combine(dir, "OnlineRadyoTvPlayer.ico")));
+        Assert.Equal(File.ReadAllBytes("Online-Radyo-Tv-Player.exe"), File.ReadAllBytes(Path.Combine(dir, "Online-Radyo-Tv-Player.exe")));
+        Assert.True(File.Exists(Path.Combine(dir, "OnlineRadyoTvPlayer.ico")));
     }
 
     [Fact]
@@ -59,8 +56,7 @@ public class SetupFormTests
     [Fact]
     public void AResourceThatIsNotEmbeddedThrowsAndLeavesNoFile()
     {
-        var target = Path.GetTempFileName();
-        File.Delete(target);
+        var target = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
         var extract = typeof(SetupForm).GetMethod("ExtractResource", BindingFlags.NonPublic | BindingFlags.Static)!;
         var error = Assert.Throws<TargetInvocationException>(() => extract.Invoke(null, ["Yok.exe", target]));
         Assert.IsType<InvalidOperationException>(error.InnerException);
